@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Assets{
+	public class VamkurateGround : MonoBehaviour {
+		
+		void Start () {
+			
+		}
+		
+		void Update () {
+			
+		}
+	}
+
+}
