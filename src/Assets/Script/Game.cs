@@ -278,7 +278,7 @@ namespace Assets.Script
         {
             ScenarioType type = layer.GetComponent<RepeaterLayer>().Type;
             Debug.Log("SPAW TIPO : " + type);
-            if (type == ScenarioType.Docks)
+            if (type == ScenarioType.Harbor)
             {
                 _layerController.LoadNextTileMid(0, layer, Vamkirate, width, oldLayer);
             }
