@@ -24,6 +24,9 @@ public class WorldTests
         Assert.True(Play.Player.position.x < x);
         Assert.Contains(game.Vamkirate.GetComponent<AudioSource>().played, c => c.name == "tomandoDano");
 
+        for (int i = 0; i < 60 && Play.Life > 0.85f; i++) Play.Frames(1);
+        Play.Frames(5);
+        Assert.Equal(0.8f, Play.Life, 3);
         x = Play.Player.position.x;
         Play.Frames(10, KeyCode.LeftArrow);
         Assert.Equal(x - 1, Play.Player.position.x, 1);
