@@ -1,6 +1,6 @@
 // The host's part: Unity would load the game's scenes, which were not kept, so they are built here
 // in code with the scripts' own components. Art and sound are named blank placeholders.
-using System.Linq;
+using System.Reflection;
 using Assets;
 using Assets.Script;
 using UnityEngine;
@@ -38,14 +38,7 @@ public static class Scenes
         Box<CapsuleCollider>(player, 1, 4, false, 1.8f);
         player.AddComponent<AudioSource>();
         var vam = player.AddComponent<Vamkirate>();
-        vam.bladeAttack = new AudioClip("bladeAttack");
-        vam.shoot = new AudioClip("shoot");
-        vam.pegoItem = new AudioClip("pegoItem");
-        vam.bladeAttackScream = new AudioClip("bladeAttackScream");
-        vam.tomandoDano = new AudioClip("tomandoDano");
-        vam.jump = new AudioClip("jump");
-        vam.death = new AudioClip("death");
-        vam.dash = new AudioClip("dash");
+        Placeholders(vam);
         vam.JumpStrength = 1000;
         vam.MaxJumpTime = 0.1f;
         vam.SlowEffect = 3;
@@ -86,12 +79,7 @@ public static class Scenes
         game.textFinal = Label("Final");
         game.LifeBar = Make("LifeBar", 0, 60, 0);
         game.LifeBar.AddComponent<LifeBar>();
-        game.DashOff = new Sprite("DashOff");
-        game.DashAble = new Sprite("DashAble");
-        game.DashActive = new Sprite("DashActive");
-        game.CanonOff = new Sprite("CanonOff");
-        game.CanonAble = new Sprite("CanonAble");
-        game.CanonActive = new Sprite("CanonActive");
+        Placeholders(game);
         game.DashIcon = Icon("DashIcon", game.DashOff);
         game.CanonIcon = Icon("CanonIcon", game.CanonOff);
         game.AxeIcon = Icon("AxeIcon", null);
@@ -162,6 +150,14 @@ public static class Scenes
             + $" x={player.position.x:0.00} y={player.position.y:0.00} facing={player.localScale.x} life={game.LifeBar.transform.localScale.x:0.00}"
             + $" score={Shown(game.text)} final={Shown(game.textFinal)} dash={Icon(game.DashIcon)} canon={Icon(game.CanonIcon)}"
             + $" enemies={Object.FindObjectsOfType<Enemy>().Length} sun={Object.FindObjectOfType<SunController>().transform.position.x:0.00}";
+    }
+
+    // Art and sound: a blank placeholder named after each field that wants one.
+    static void Placeholders(MonoBehaviour script)
+    {
+        foreach (FieldInfo field in script.GetType().GetFields())
+            if (field.FieldType == typeof(AudioClip)) field.SetValue(script, new AudioClip(field.Name));
+            else if (field.FieldType == typeof(Sprite)) field.SetValue(script, new Sprite(field.Name));
     }
 
     static GameObject Make(string name, float x, float y, float z, GameObject parent = null)
