@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets;
 using Assets.Script;
 using UnityEngine;
 using Xunit;
