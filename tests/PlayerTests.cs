@@ -117,14 +117,16 @@ public class PlayerTests
         Assert.Equal("50", game.text.text);
         Assert.Equal(1, Play.Life);
 
+        // The first bullet goes on to kill the Ranged; the second meets it dead and scores nothing.
         Play.Frames(300);
         Assert.Empty(Object.FindObjectsOfType<VamkirateBullet>());
+        Assert.Equal("100", game.text.text);
         Play.Frames(1, KeyCode.LeftArrow, KeyCode.S);
         Assert.Equal(-20, Object.FindObjectOfType<VamkirateBullet>().GetComponent<Rigidbody>().velocity.x);
     }
 
-    [Fact]
-    public void J7_DashAfterABonusKillHurtsEnemiesThenEnds()
+    // Seeded so that the sword's kill of the Melee carries the dash bonus.
+    static Game DashEarned()
     {
         Game game = Play.Start(seed: 2);
         Play.RunTo(0.2f);
@@ -132,6 +134,13 @@ public class PlayerTests
         Play.Frames(5);
         Play.RunTo(GameObject.Find("Melee").transform.position.x - 2);
         Play.Frames(2, KeyCode.D);
+        return game;
+    }
+
+    [Fact]
+    public void J7_DashAfterABonusKillHurtsEnemiesThenEnds()
+    {
+        Game game = DashEarned();
         Assert.Equal("DashAble", game.DashIcon.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Contains(game.Vamkirate.GetComponent<AudioSource>().played, c => c.name == "pegoItem");
 
@@ -143,6 +152,20 @@ public class PlayerTests
         Play.Frames(25);
         Assert.Equal("DashOff", game.DashIcon.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal(-1, Play.LifeOf("Ranged"));
+    }
+
+    [Fact]
+    public void J7_DashOverAnEnemyShotDeadScoresItOnce()
+    {
+        Game game = DashEarned();
+        Play.RunTo(12);
+        Play.Frames(1, KeyCode.S);
+        Play.Frames(45);
+        Assert.Equal(-1, Play.LifeOf("Ranged"));
+        int score = int.Parse(game.text.text);
+        Play.Frames(30, KeyCode.W);
+        Assert.Equal(-6, Play.LifeOf("Ranged"));
+        Assert.InRange(int.Parse(game.text.text), score, score + 49);
     }
 
     [Fact]

@@ -31,7 +31,7 @@ public class Enemy : MonoBehaviour
         rigid.velocity = Vector3.zero;
         rigid.AddForce(new Vector3(velocity * 200, 600, 0));
         _currentLife -= damage;
-        if (_currentLife < 0)
+        if (_currentLife < 0 && !Dead)
         {
             Die();
         }
@@ -40,7 +40,7 @@ public class Enemy : MonoBehaviour
     public virtual void TakeBulletDamage(int damage, Vector3 position)
     {
         _currentLife -= damage;
-        if (_currentLife < 0)
+        if (_currentLife < 0 && !Dead)
         {
             DieBullet();
         }
