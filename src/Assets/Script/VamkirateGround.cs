@@ -1,7 +1,7 @@
 using UnityEngine;
 
 namespace Assets{
-	public class VamkurateGround : MonoBehaviour {
+	public class VamkirateGround : MonoBehaviour {
 		
 		void Start () {
 			
