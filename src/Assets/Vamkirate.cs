@@ -157,8 +157,8 @@ namespace Assets.Script {
         void Shoot() {
             _animator.PlayInFixedTime("CarabinaAtak", 0);
             canShoot = false;
-            GameObject shoot = (GameObject)(Instantiate(Bullet, transform.position + new Vector3(1, 2, 0), Quaternion.identity));
-            shoot.GetComponent<Rigidbody>().velocity = new Vector3(transform.localScale.x * shoot.GetComponent<Bullet>().SpeedX, 0, 0);
+            GameObject bullet = (GameObject)(Instantiate(Bullet, transform.position + new Vector3(1, 2, 0), Quaternion.identity));
+            bullet.GetComponent<Rigidbody>().velocity = new Vector3(transform.localScale.x * bullet.GetComponent<Bullet>().SpeedX, 0, 0);
         }
 
 

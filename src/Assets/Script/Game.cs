@@ -24,7 +24,7 @@ namespace Assets.Script
         private int InitialLife;
         private int VamLife;
         private LifeBar _lifeBar;
-        private Vamkirate _vamLife;
+        private Vamkirate _vamController;
         private LayersController _layerController;
         private static Game _instance;
 
@@ -65,10 +65,10 @@ namespace Assets.Script
         private void Init()
         {
             _lifeBar = LifeBar.GetComponent<LifeBar>();
-            _vamLife = Vamkirate.GetComponent<Vamkirate>();
-            _initialX = _vamLife.transform.position.x;
-            VamLife = _vamLife.InitialLife;
-            InitialLife = _vamLife.InitialLife;
+            _vamController = Vamkirate.GetComponent<Vamkirate>();
+            _initialX = _vamController.transform.position.x;
+            VamLife = _vamController.InitialLife;
+            InitialLife = _vamController.InitialLife;
             layersDistance = new int[] { 100, 1, 100, 1, 100, 1 };
             _layerController = transform.GetChild(0).GetComponent<LayersController>();
             Physics.gravity = new Vector3(0, -Gravity, 0);
@@ -220,9 +220,9 @@ namespace Assets.Script
                     FinishPlay();
                 }
             }
-            if (_vamLife.transform.position.x - _initialX > _maxX)
+            if (_vamController.transform.position.x - _initialX > _maxX)
             {
-                _maxX = _vamLife.transform.position.x - _initialX;
+                _maxX = _vamController.transform.position.x - _initialX;
                 text.text = string.Empty + (int)(_maxX + score);
             }
 
@@ -244,7 +244,7 @@ namespace Assets.Script
             {
                 GameOver();
             }
-            _lifeBar.SetPercentageWidth((float)VamLife / (float)InitialLife);
+            _lifeBar.SetPercentageWidth((float)VamLife / InitialLife);
         }
 
         public void RecoverDamage()
@@ -254,7 +254,7 @@ namespace Assets.Script
             {
                 VamLife = InitialLife;
             }
-            _lifeBar.SetPercentageWidth((float)VamLife / (float)InitialLife);
+            _lifeBar.SetPercentageWidth((float)VamLife / InitialLife);
         }
 
         public void GameOver()

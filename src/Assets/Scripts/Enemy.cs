@@ -22,14 +22,14 @@ public class Enemy : MonoBehaviour
 
     public virtual void TakeDamage(int damage, Vector3 position)
     {
-        int velocity;
+        int direction;
         if (position.x > transform.position.x)
-            velocity = -1;
+            direction = -1;
         else
-            velocity = 1;
+            direction = 1;
 
         rigid.velocity = Vector3.zero;
-        rigid.AddForce(new Vector3(velocity * 200, 600, 0));
+        rigid.AddForce(new Vector3(direction * 200, 600, 0));
         _currentLife -= damage;
         if (_currentLife < 0 && !Dead)
         {

@@ -37,8 +37,8 @@ namespace Assets{
 			rigid = GetComponent<Rigidbody>();
 
 			if(!HasCanonBuff){
-				var h = Random.Range(0,10);
-				if(h > 5){
+				var randomizator = Random.Range(0,10);
+				if(randomizator > 5){
 					hasDashBonus = true;
 				}
 			}
@@ -167,9 +167,9 @@ namespace Assets{
 		}
 		
 		private void Shoot(){
-			GameObject shoot = (GameObject)(Instantiate (Bullet,transform.position + new Vector3(0, 2, -1), Quaternion.identity));
-			shoot.GetComponent<EnemyBulletController> ().Vamkirate = this.Vamkirate;
-			shoot.GetComponent<EnemyBulletController> ().Damage = this.Damage;
+			GameObject bullet = (GameObject)(Instantiate (Bullet,transform.position + new Vector3(0, 2, -1), Quaternion.identity));
+			bullet.GetComponent<EnemyBulletController> ().Vamkirate = this.Vamkirate;
+			bullet.GetComponent<EnemyBulletController> ().Damage = this.Damage;
 		}
 		
 		private void NormalBehaviour(){
