@@ -4,11 +4,11 @@ using GameJolt.API;
 using UnityEngine;
 using Xunit;
 
-// J13 to J15: game over and the score, the restart, the Game Jolt buttons.
+// Game over and the score, the restart, the Game Jolt buttons.
 public class GameOverTests
 {
     [Fact]
-    public void J13_GameOverShowsTheFinalScoreAndPostsItAsGuestOrUser()
+    public void GameOverShowsTheFinalScoreAndPostsItAsGuestOrUser()
     {
         foreach (string user in new[] { null, "Vamp" })
         {
@@ -32,7 +32,7 @@ public class GameOverTests
     }
 
     [Fact]
-    public void J14_SpaceOnTheEndScreenRestartsWithoutTheStartScreen()
+    public void SpaceOnTheEndScreenRestartsWithoutTheStartScreen()
     {
         Game old = Play.Start();
         Play.UntilGameOver();
@@ -47,7 +47,7 @@ public class GameOverTests
     }
 
     [Fact]
-    public void J15_LoginOpensSignInAndLeaderboardListsScoresBestFirst()
+    public void LoginOpensSignInAndLeaderboardListsScoresBestFirst()
     {
         StringWriter console = Play.Console();
         Play.Start(space: false);

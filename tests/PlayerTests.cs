@@ -3,11 +3,11 @@ using Assets.Script;
 using UnityEngine;
 using Xunit;
 
-// J1 to J8: the intro, the start screen and what the player does.
+// The intro, the start screen and what the player does.
 public class PlayerTests
 {
     [Fact]
-    public void J1_IntroCameraPassesItsPointsThenOpensTheGame()
+    public void IntroCameraPassesItsPointsThenOpensTheGame()
     {
         Scenes.Register();
         Engine.Load("intro");
@@ -21,7 +21,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J2_StartScreenWaitsPausedUntilSpace()
+    public void StartScreenWaitsPausedUntilSpace()
     {
         Game game = Play.Start(space: false);
         Play.Frames(10, KeyCode.RightArrow);
@@ -35,7 +35,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J3_RunFacesTheWayAndScoresTheFarthestDistance()
+    public void RunFacesTheWayAndScoresTheFarthestDistance()
     {
         Game game = Play.Start();
         Transform camera = GameObject.Find("Camera").transform;
@@ -52,7 +52,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J4_JumpHigherWhenHeldAndOnlyFromTheGround()
+    public void JumpHigherWhenHeldAndOnlyFromTheGround()
     {
         Play.Start();
         Play.Frames(5);
@@ -77,7 +77,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J5_SwordKnocksBackHurtsAndKillsForScoreAndLife()
+    public void SwordKnocksBackHurtsAndKillsForScoreAndLife()
     {
         Game game = Play.Start();
         Transform melee = GameObject.Find("Melee").transform;
@@ -101,7 +101,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J6_ShootFacingWayAfterCoolDownAndKill()
+    public void ShootFacingWayAfterCoolDownAndKill()
     {
         Game game = Play.Start();
         Play.Frames(1, KeyCode.S);
@@ -138,7 +138,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J7_DashAfterABonusKillHurtsEnemiesThenEnds()
+    public void DashAfterABonusKillHurtsEnemiesThenEnds()
     {
         Game game = DashEarned();
         Assert.Equal("DashAble", game.DashIcon.GetComponent<SpriteRenderer>().sprite.name);
@@ -155,7 +155,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J7_DashOverAnEnemyShotDeadScoresItOnce()
+    public void DashOverAnEnemyShotDeadScoresItOnce()
     {
         Game game = DashEarned();
         Play.RunTo(12);
@@ -169,7 +169,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J8_CanonAfterASwordKillOfACanonBuffEnemy()
+    public void CanonAfterASwordKillOfACanonBuffEnemy()
     {
         Game game = Play.Start();
         Play.RunTo(20.5f);

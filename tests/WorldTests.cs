@@ -4,11 +4,11 @@ using Assets.Script;
 using UnityEngine;
 using Xunit;
 
-// J9 to J12: the enemies, the endless level and the sun.
+// The enemies, the endless level and the sun.
 public class WorldTests
 {
     [Fact]
-    public void J9_MeleeEnemyChasesAndHurtsOnceASwing()
+    public void MeleeEnemyChasesAndHurtsOnceASwing()
     {
         Game game = Play.Start();
         Transform melee = GameObject.Find("Melee").transform;
@@ -32,7 +32,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J10_RangedEnemiesShootThenChaseThenAreGone()
+    public void RangedEnemiesShootThenChaseThenAreGone()
     {
         Play.Start();
         Play.RunTo(13);
@@ -52,7 +52,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J11_PassedTilesLayTheNextAndLoopThroughTheStages()
+    public void PassedTilesLayTheNextAndLoopThroughTheStages()
     {
         Game game = Play.Start();
         Play.RunTo(11);
@@ -71,7 +71,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J12_SunFollowsCyclesItsTextureAndEndsTheGameOnTouch()
+    public void SunFollowsCyclesItsTextureAndEndsTheGameOnTouch()
     {
         Game game = Play.Start();
         Transform sun = Object.FindObjectOfType<SunController>().transform;
