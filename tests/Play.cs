@@ -15,7 +15,7 @@ static class Play
     {
         Scenes.Register();
         UnityEngine.Random.InitState(seed);
-        Game.FistTime = true;
+        Game.FirstTime = true;
         Engine.Load("mainGame");
         Frames(1);
         if (space) Frames(1, KeyCode.Space);

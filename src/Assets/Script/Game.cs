@@ -8,7 +8,7 @@ namespace Assets.Script
 {
     public class Game : MonoBehaviour
     {
-        public static bool FistTime = true;
+        public static bool FirstTime = true;
 
         public GameObject StartScreen;
         public GameObject EndGameScreen;
@@ -73,7 +73,7 @@ namespace Assets.Script
             _layerController = transform.GetChild(0).GetComponent<LayersController>();
             Physics.gravity = new Vector3(0, -Gravity, 0);
 
-            if (!FistTime)
+            if (!FirstTime)
             {
                 StartGame();
             }
@@ -164,7 +164,7 @@ namespace Assets.Script
             StartScreen.SetActive(false);
             paused = false;
             text.enabled = true;
-            FistTime = false;
+            FirstTime = false;
             textFinal.enabled = false;
         }
 

@@ -5,7 +5,7 @@ public class SunAnimation : MonoBehaviour {
 	public Texture[] sunTextures;
 	public float TimePerFrame;
 	private int frame;
-	private float _currenFrameTime;
+	private float _currentFrameTime;
 	
 	private MeshRenderer render;
 	private Material mat;
@@ -13,20 +13,20 @@ public class SunAnimation : MonoBehaviour {
 	void Start () {
 		render = GetComponent<MeshRenderer>();
 		mat = render.material;
-		_currenFrameTime = 0;
+		_currentFrameTime = 0;
 	}
 	
 	void Update () {
-		_currenFrameTime += Time.deltaTime;
+		_currentFrameTime += Time.deltaTime;
 		
-		if(_currenFrameTime > TimePerFrame){
+		if(_currentFrameTime > TimePerFrame){
 			frame++;
 
 			if(frame >= sunTextures.Length){
 				frame = 0;
 			}
 
-			_currenFrameTime = 0;
+			_currentFrameTime = 0;
 			mat.SetTexture("_MainTex", sunTextures[frame]);
 		}
 	

@@ -5,26 +5,26 @@ public class VideoController : MonoBehaviour {
 	public GameObject[] Points;
 	public float TransitionTime;
 	public float TimePerFrame;
-	private float _currentFrame;
+	private float _currentFrameTime;
 	private int frame;
 
 	void Start () {
-		_currentFrame = 2;
+		_currentFrameTime = 2;
 	}
 
 	// Update is called once per frame
 	void Update () {
 		
-		_currentFrame += Time.deltaTime;
+		_currentFrameTime += Time.deltaTime;
 		
-		if(_currentFrame > this.TimePerFrame){
+		if(_currentFrameTime > this.TimePerFrame){
 			frame ++;
 			if(frame >= Points.Length){
 				frame = 0;
 				Application.LoadLevel("mainGame");
 				return;
 			}
-			_currentFrame = 0;
+			_currentFrameTime = 0;
 			
 			
 		}
